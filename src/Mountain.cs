@@ -1,0 +1,1 @@
+public enum Mountain {Tutorial, Annapurna, Kailash, Everest}

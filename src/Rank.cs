@@ -1,0 +1,9 @@
+public class Rank
+{
+	public int rank;
+
+	public Rank(int rank)
+	{
+		this.rank = rank;
+	}
+}

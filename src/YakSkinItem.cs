@@ -1,0 +1,1 @@
+public enum YakSkinItem {None, Beanie, Goggles, Scarf, Bell, Saddle}

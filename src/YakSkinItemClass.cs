@@ -1,0 +1,1 @@
+public enum YakSkinItemClass {PlayerHair, PlayerSkin, YakBones, YakFur, PlayerHat, PlayerFace, YakNeck, YakBack}

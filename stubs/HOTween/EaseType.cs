@@ -1,0 +1,5 @@
+// Replacement for HOTween's EaseType.
+namespace Holoville.HOTween
+{
+	public enum EaseType {Linear, EaseInOutQuad}
+}

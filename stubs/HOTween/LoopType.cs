@@ -1,0 +1,5 @@
+// Replacement for HOTween's LoopType.
+namespace Holoville.HOTween
+{
+	public enum LoopType {Restart, Yoyo}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's AudioClip: only its name.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+	}
+}
