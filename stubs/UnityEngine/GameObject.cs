@@ -109,6 +109,19 @@ namespace UnityEngine
 			return components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
 		}
 
+		/// <summary>
+		/// The first active object whose path of names ends with name ("Parent/Child" or "Child").
+		/// </summary>
+		public static GameObject Find(string name)
+		{
+			return Engine.objects.Find(o => o.activeInHierarchy && ("/" + o.path).EndsWith("/" + name));
+		}
+
+		public string path
+		{
+			get { return transform.parent == null ? name : transform.parent.gameObject.path + "/" + name; }
+		}
+
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if(!activeInHierarchy) return;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -16,6 +17,11 @@ namespace UnityEngine
 		public int GetInstanceID()
 		{
 			return _id;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 		}
 
 		/// <summary>
