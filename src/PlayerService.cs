@@ -330,10 +330,12 @@ public class PlayerService
 	{
 		ON_PLAYER_REQUEST_QUEUE_STARTED.Dispatch ();
 		_requestQueue.Clear ();
+		// Every id is queued before any fetch, since a cached player is fetched at once and would
+		// otherwise empty the queue early.
+		_requestQueue.AddRange (ids);
 		
 		foreach(var id in ids)
 		{
-			_requestQueue.Add (id);
 			GetPlayer (id);
 		}
 	}

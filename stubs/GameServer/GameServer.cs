@@ -19,7 +19,7 @@ public class GameServer
 	public Dictionary<int, string> players = new Dictionary<int, string>();
 	public Dictionary<int, string> fbids = new Dictionary<int, string>();
 	private Dictionary<string, List<KeyValuePair<int, float>>> _records = new Dictionary<string, List<KeyValuePair<int, float>>>();
-	private string _products = "0";
+	public string products = "0";
 
 	public static void Main(string[] args)
 	{
@@ -38,8 +38,8 @@ public class GameServer
 		{
 			_records[m.Name] = m.Value.EnumerateArray().Select(r => new KeyValuePair<int, float>(r.GetProperty("id").GetInt32(), r.GetProperty("time").GetSingle())).ToList();
 		}
-		JsonElement products;
-		if(data.TryGetProperty("products", out products)) _products = products.GetRawText();
+		JsonElement list;
+		if(data.TryGetProperty("products", out list)) products = list.GetRawText();
 	}
 
 	public WebApplication Build(WebApplicationBuilder builder)
@@ -71,7 +71,7 @@ public class GameServer
 			fbids[int.Parse(form["id"])] = form["fbid"];
 			return "1";
 		});
-		app.MapGet("/getproducts.php", () => _products);
+		app.MapGet("/getproducts.php", () => products);
 		app.MapGet("/getrank.php", (int mountain, float time, int id) =>
 		{
 			var others = Records(mountain).Where(r => r.Key != id);
