@@ -75,8 +75,10 @@ public class LeaderboardTests : Harness
 		Assert.False(GameObject.Find("Popup/RiderName").GetComponent<Renderer>().enabled);
 		Assert.True(scroller.IsEnabled);
 
+		var rows = UnityEngine.Object.FindObjectsOfType<LeaderboardItemView>();
 		Tap("Tabs/Offline");
 		Until(() => Rows().SequenceEqual(MARKER_ROWS));
+		Assert.Contains(GameObject.Find("Leaderboard Item 3").GetComponent<LeaderboardItemView>(), rows);
 		Tap("Leaderboard Item 0/Name");
 		Assert.False(GameObject.Find("Popup").GetComponent<LeaderboardModalController>().IsEnabled);
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -109,18 +110,25 @@ public class ServiceTests : Harness
 	public void ProductsStoredAreKeptWhenTheServerAnswersZeroOrBadJson()
 	{
 		StartServer();
-		foreach(var answer in new[] {"0", "{\"class\": "})
+		var log = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(log);
+		try
 		{
-			PlayerPrefs.SetString("products", "[{\"class\": \"7\", \"item\": \"4\", \"label\": \"Bell\", \"price\": \"60\"}]");
-			server.products = answer;
-			var log = Output(() =>
+			foreach(var answer in new[] {"0", "{\"class\": "})
 			{
+				PlayerPrefs.SetString("products", "[{\"class\": \"7\", \"item\": \"4\", \"label\": \"Bell\", \"price\": \"60\"}]");
+				server.products = answer;
+				int kept = log.ToString().Split("Using Locally Loaded Products").Length;
 				new GameObject("Products").AddComponent<ProductService>();
-				Scene.Wait(0.5f);
-			});
-			Assert.Contains("Using Locally Loaded Products", log);
-			Assert.Equal(new[] {"Bell"}, MarketConstants.products.Select(p => p.label));
-			Assert.Contains("Bell", PlayerPrefs.GetString("products"));
+				Until(() => log.ToString().Split("Using Locally Loaded Products").Length > kept);
+				Assert.Equal(new[] {"Bell"}, MarketConstants.products.Select(p => p.label));
+				Assert.Contains("Bell", PlayerPrefs.GetString("products"));
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
 		}
 	}
 
