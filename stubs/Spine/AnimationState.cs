@@ -1,16 +1,13 @@
-// Stand-in for Spine's AnimationState, track 0 only: the animation playing and those queued behind it.
-using System.Collections.Generic;
-
+// Stand-in for Spine's AnimationState, track 0 only. Nothing ends an animation here, so one queued
+// behind another never starts.
 namespace Spine
 {
 	public class AnimationState
 	{
 		internal string current;
-		private Queue<string> _queued = new Queue<string>();
 
 		public void SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			_queued.Clear();
 			current = animationName;
 		}
 
@@ -19,12 +16,11 @@ namespace Spine
 		/// </summary>
 		public void AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
-			if(current == null) current = animationName; else _queued.Enqueue(animationName);
+			if(current == null) current = animationName;
 		}
 
 		public void ClearTracks()
 		{
-			_queued.Clear();
 			current = null;
 		}
 	}

@@ -27,17 +27,15 @@ public class tk2dUIScrollableArea : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The height taken by the bounds of the content's visible renderers.
+	/// From the top of the content to the bottom of its lowest visible renderer.
 	/// </summary>
 	public float MeasureContentLength()
 	{
-		float top = float.MinValue, bottom = float.MaxValue;
+		float length = 0;
 		foreach(var r in contentContainer.GetComponentsInChildren<Renderer>())
 		{
-			var b = r.bounds;
-			top = Math.Max(top, b.center.y + b.size.y / 2);
-			bottom = Math.Min(bottom, b.center.y - b.size.y / 2);
+			length = Math.Max(length, contentContainer.transform.position.y - r.bounds.center.y + r.bounds.size.y / 2);
 		}
-		return top < bottom ? 0 : top - bottom;
+		return length;
 	}
 }
