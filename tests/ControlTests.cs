@@ -63,8 +63,8 @@ public class ControlTests : Harness
 	public void J12_DraggableSignalsADragOnceHeldLongEnoughButNotWhileLoading()
 	{
 		var draggable = Target<Draggable>();
-		SetField(draggable, "cam", GameObject.Find("Camera").GetComponent<Camera>());
-		SetField(draggable, "Layer", (LayerMask)1);
+		Scene.Set(draggable, "cam", GameObject.Find("Camera").GetComponent<Camera>());
+		Scene.Set(draggable, "Layer", (LayerMask)1);
 		var drags = Listen(Draggable.ON_DRAG);
 
 		Scene.Press("Target");

@@ -122,11 +122,6 @@ public class Harness : IDisposable
 		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 	}
 
-	protected static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
 	protected static string Output(Action action)
 	{
 		var output = new StringWriter();

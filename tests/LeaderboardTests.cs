@@ -61,7 +61,7 @@ public class LeaderboardTests : Harness
 	[Fact]
 	public void J4_TappingARowShowsTheRiderUntilClosedButNotForMarkers()
 	{
-		var board = Board(true);
+		Board(true);
 		Until(() => Rows().SequenceEqual(SAMPLE_ROWS));
 		var scroller = GameObject.Find("List").GetComponent<ScrollerController>();
 
@@ -121,7 +121,7 @@ public class LeaderboardTests : Harness
 	public void SortRecordsNumbersAboveUpToThePlayerAndSharesRanksOnEqualTimesBelow()
 	{
 		var board = Board(false);
-		SetField(board, "PlayerRank", 10);
+		Scene.Set(board, "PlayerRank", 10);
 		var json = "{\"above\": [{\"id\": \"1\", \"time\": \"40\"}, {\"id\": \"2\", \"time\": \"45\"}, {\"id\": \"4\", \"time\": \"48\"}], \"below\": [{\"id\": \"3\", \"time\": \"50\"}, {\"id\": \"5\", \"time\": \"50\"}, {\"id\": \"6\", \"time\": \"51.2\"}, {\"id\": \"7\", \"time\": \"51.2\"}, {\"id\": \"8\", \"time\": \"52\"}]}";
 
 		var records = (List<Record>)Call(board, "SortRecords", new JSONObject(json, false), 50f);
@@ -151,7 +151,7 @@ public class LeaderboardTests : Harness
 	{
 		var board = Board(true);
 		Until(() => Rows().SequenceEqual(SAMPLE_ROWS));
-		SetField(board, "PlayerRank", 3);
+		Scene.Set(board, "PlayerRank", 3);
 
 		Call(board, "OnRecordsFetched", new JSONObject("{\"above\": [{\"id\": \"1\", \"time\": \"41.2\"}, {\"id\": \"2\", \"time\": \"44.8\"}], \"below\": []}", false));
 
