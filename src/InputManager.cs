@@ -33,13 +33,14 @@ public class InputManager : MonoBehaviour
 		{
 			Touch touch = Input.GetTouch(i);
 			Vector2 point = _camera.ScreenToWorldPoint(touch.position);
-			RaycastHit2D hit = Physics2D.Raycast(point, Vector2.zero);
+			RaycastHit2D hit;
 
 			switch(touch.phase)
 			{
 			case TouchPhase.Began:
 				_start = point;
 				_isDragging = false;
+				hit = Physics2D.Raycast(point, Vector2.zero);
 				if(hit.collider != null)
 				{
 					ON_OBJECT_TOUCH_START.Dispatch(hit.collider.gameObject.GetInstanceID());
@@ -54,6 +55,7 @@ public class InputManager : MonoBehaviour
 				break;
 			case TouchPhase.Ended:
 			case TouchPhase.Canceled:
+				hit = Physics2D.Raycast(point, Vector2.zero);
 				if(hit.collider != null)
 				{
 					Signal end = _isDragging ? ON_OBJECT_TOUCH_END_DRAGGING : ON_OBJECT_TOUCH_END;
