@@ -80,10 +80,10 @@ public class GameServer
 		app.MapGet("/getrecords.php", (int mountain, float time) =>
 		{
 			var all = Records(mountain).OrderBy(r => r.Value).ToList();
-			var above = all.Where(r => r.Value < time).ToList();
+			var above = all.Where(r => time == 0 || r.Value < time).ToList();
 			return Results.Json(new Dictionary<string, object> {
 				{"above", above.Skip(Math.Max(0, above.Count - 10)).Select(Row)},
-				{"below", all.Where(r => r.Value >= time).Take(10).Select(Row)}});
+				{"below", all.Where(r => time != 0 && r.Value >= time).Take(10).Select(Row)}});
 		});
 		return app;
 	}
