@@ -19,7 +19,12 @@ public class Program
 			Task<string> read = Task.Run(Console.In.ReadLine);
 			while(!read.IsCompleted) Scene.Frame();
 			string line = read.Result;
-			if(line == null || line.Trim() == "quit") return;
+			if(line == null || line.Trim() == "quit")
+			{
+				// Unity writes PlayerPrefs to disk when the application quits.
+				UnityEngine.PlayerPrefs.Save();
+				return;
+			}
 
 			string[] words = line.Trim().Split(' ');
 			switch(words[0])
