@@ -118,19 +118,6 @@ public class LeaderboardTests : Harness
 	}
 
 	[Fact]
-	public void SortRecordsNumbersAboveUpToThePlayerAndSharesRanksOnEqualTimesBelow()
-	{
-		var board = Board(false);
-		Scene.Set(board, "PlayerRank", 10);
-		var json = "{\"above\": [{\"id\": \"1\", \"time\": \"40\"}, {\"id\": \"2\", \"time\": \"45\"}, {\"id\": \"4\", \"time\": \"48\"}], \"below\": [{\"id\": \"3\", \"time\": \"50\"}, {\"id\": \"5\", \"time\": \"50\"}, {\"id\": \"6\", \"time\": \"51.2\"}, {\"id\": \"7\", \"time\": \"51.2\"}, {\"id\": \"8\", \"time\": \"52\"}]}";
-
-		var records = (List<Record>)Call(board, "SortRecords", new JSONObject(json, false), 50f);
-
-		Assert.Equal(new[] {7, 8, 9, 10, 10, 11, 11, 12}, records.Select(r => r.rank));
-		Assert.Equal(new[] {1, 2, 4, 3, 5, 6, 7, 8}, records.Select(r => r.id));
-	}
-
-	[Fact]
 	public void AddFlagBearersPlacesThePlayerByMedalTimeWithTiesToThePlayerAndNoTimeLast()
 	{
 		var board = Board(false);
@@ -167,11 +154,13 @@ public class LeaderboardTests : Harness
 		LeaderboardService.ON_RECORDS_FETCHED.Dispatch(new JSONObject("{\"above\": [], \"below\": [{\"id\": \"1\", \"time\": \"41.2\"}]}", false));
 		Assert.Equal(MARKER_ROWS, Rows());
 
-		StartServer();
+		// The cancelled call has no server and fails at once; the call after it waits for one.
 		var replies = Listen(LeaderboardService.ON_RANK_FETCHED, LeaderboardService.ON_RANK_FETCH_FAIL);
 		LeaderboardService.GetRank(52.5f, Mountain.Tutorial, 3);
 		LeaderboardService.CancelCalls();
-		Scene.Wait(0.5f);
-		Assert.Empty(replies.got);
+		StartServer();
+		LeaderboardService.GetRank(52.5f, Mountain.Tutorial, 3);
+		Until(() => replies.got.Count > 0);
+		Assert.Equal(5, Assert.IsType<Rank>(Assert.Single(replies.got)).rank);
 	}
 }

@@ -1,5 +1,5 @@
 // Replacement for HOTween's EaseType.
 namespace Holoville.HOTween
 {
-	public enum EaseType {Linear, EaseInOutQuad}
+	public enum EaseType {EaseInOutQuad}
 }

@@ -1,5 +1,5 @@
 // Replacement for HOTween's LoopType.
 namespace Holoville.HOTween
 {
-	public enum LoopType {Restart, Yoyo}
+	public enum LoopType {Yoyo}
 }

@@ -11,7 +11,7 @@ namespace Holoville.HOTween
 
 		internal Tweener(object target, float duration, TweenParms parms)
 		{
-			Engine.StartCoroutine(null, Run(target, duration, parms));
+			Engine.StartCoroutine(Run(target, duration, parms));
 		}
 
 		public void Kill()

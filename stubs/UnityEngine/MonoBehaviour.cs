@@ -29,18 +29,13 @@ namespace UnityEngine
 
 		public void StartCoroutine(IEnumerator routine)
 		{
-			Engine.StartCoroutine(this, routine);
+			Engine.StartCoroutine(routine);
 		}
 
 		public void StartCoroutine(string methodName)
 		{
 			var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			StartCoroutine((IEnumerator)method.Invoke(this, null));
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this);
 		}
 	}
 }

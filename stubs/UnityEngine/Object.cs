@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object: a name, an instance id and Instantiate.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -30,7 +29,7 @@ namespace UnityEngine
 		/// </summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			var source = original as GameObject ?? ((Component)(object)original).gameObject;
+			var source = ((Component)(object)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var root = Clone(source, null, map);
 			root.name = source.name + "(Clone)";
@@ -76,17 +75,7 @@ namespace UnityEngine
 				{
 					if(!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					var value = f.GetValue(from);
-					var list = value as IList;
-					if(list != null)
-					{
-						var copy = (IList)Activator.CreateInstance(value.GetType(), list.Count);
-						for(int i = 0; i < list.Count; i++)
-						{
-							if(copy.IsFixedSize) copy[i] = Map(list[i], map); else copy.Add(Map(list[i], map));
-						}
-						f.SetValue(to, copy);
-					}
-					else if(value == null || value is Object || value is string || f.FieldType.IsValueType)
+					if(value == null || value is Object || value is string || f.FieldType.IsValueType)
 					{
 						f.SetValue(to, Map(value, map));
 					}

@@ -59,11 +59,6 @@ namespace UnityEngine
 			Prefs[key] = value;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Prefs[key] = value;
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Prefs[key] = value;
@@ -72,11 +67,6 @@ namespace UnityEngine
 		public static void DeleteKey(string key)
 		{
 			Prefs.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Prefs.Clear();
 		}
 
 		public static void Save()

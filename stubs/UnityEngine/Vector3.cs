@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 
-		public static readonly Vector3 zero = new Vector3(0, 0, 0);
 		public static readonly Vector3 one = new Vector3(1, 1, 1);
 
 		public Vector3(float x, float y, float z)
@@ -28,11 +27,6 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float k)
 		{
 			return new Vector3(a.x * k, a.y * k, a.z * k);
-		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ", " + z + ")";
 		}
 	}
 }
