@@ -83,7 +83,7 @@ public class GameServer
 			var above = all.Where(r => time == 0 || r.Value < time).ToList();
 			return Results.Json(new Dictionary<string, object> {
 				{"above", above.Skip(Math.Max(0, above.Count - 10)).Select(Row)},
-				{"below", all.Where(r => time != 0 && r.Value >= time).Take(10).Select(Row)}});
+				{"below", all.Skip(above.Count).Take(10).Select(Row)}});
 		});
 		return app;
 	}
