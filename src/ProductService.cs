@@ -64,14 +64,21 @@ public class ProductService : MonoBehaviour {
 			Debug.Log ("Using locally stored products");
 		} else {
 			JSONObject test = new JSONObject (hs_post.text, false);
-			// A "0" response or JSON that fails to parse keeps the stored list. A good list is
-			// saved before the model is rebuilt.
+			// A "0" response, JSON that fails to parse or a list that AddToModel can't read keeps the
+			// stored list. A good list is saved once the model is rebuilt from it.
 			if (hs_post.text != "0" && test.type != JSONObject.Type.NULL) { //JSON Decode failed
 				Debug.Log ("Getting Products from Server");
-				PlayerPrefs.SetString ("products", hs_post.text);
 				JSONObject products = new JSONObject (hs_post.text, false);
 				MarketConstants.ClearProducts();
-				AddToModel (hs_post.text);
+				try {
+					AddToModel (hs_post.text);
+				} catch (System.Exception) {
+					Debug.Log ("Using Locally Loaded Products");
+					MarketConstants.ClearProducts();
+					AddToModel (PlayerPrefs.GetString ("products"));
+					yield break;
+				}
+				PlayerPrefs.SetString ("products", hs_post.text);
 				ON_PRODUCTS_FETCHED.Dispatch();
 			} else {
 				Debug.Log ("Using Locally Loaded Products");

@@ -115,7 +115,7 @@ public class ServiceTests : Harness
 		Console.SetOut(log);
 		try
 		{
-			foreach(var answer in new[] {"0", "{\"class\": "})
+			foreach(var answer in new[] {"0", "{\"class\": ", "[{\"label\": \"Scarf\"}]"})
 			{
 				PlayerPrefs.SetString("products", "[{\"class\": \"7\", \"item\": \"4\", \"label\": \"Bell\", \"price\": \"60\"}]");
 				server.products = answer;
