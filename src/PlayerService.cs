@@ -360,8 +360,8 @@ public class PlayerService
 
 	
 	/// <summary>
-	/// The response body is compressed JSON. Errors are only logged, so no ON_PLAYER_FETCHED
-	/// follows.
+	/// The response body is compressed JSON. An error is logged and takes the id off the request
+	/// queue, so the queue still completes, but no ON_PLAYER_FETCHED follows.
 	/// </summary>
 	private static IEnumerator GetRemotePlayer(int id)
 	{
@@ -370,6 +370,9 @@ public class PlayerService
 		yield return hs_post;
 		if (hs_post.error != null) { 
 			Debug.Log ("Get PlayerObj Error! " + hs_post.error);
+			if (_requestQueue.Remove (id) && _requestQueue.Count == 0) {
+				ON_PLAYER_REQUEST_QUEUE_COMPLETED.Dispatch ();
+			}
 		} else if(hs_post.bytes != null) {
 			JSONObject data = new JSONObject (Helpers.DecompressString (hs_post.bytes), false);
 			

@@ -75,6 +75,8 @@ public class ServiceTests : Harness
 		Assert.Equal(new[] {1, 2}, fetched.got.Select(p => ((PlayerObj)p).id).OrderBy(id => id));
 		PlayerService.GetPlayer(1);
 		Assert.Equal(3, fetched.got.Count);
+		PlayerService.GetPlayers(new List<int> {99});
+		Until(() => done.got.Count == 2);
 
 		var entry = new LeaderboardEntry(1, Mountain.Tutorial);
 		Assert.Equal(new object[] {"Pemba", "Dolma", Country.NP, 0.2f, 0.9f, 0.4f, 0.95f}, new object[] {entry.riderName, entry.yakName, entry.nationality, entry.haircolor.r, entry.skincolor.r, entry.furcolor.r, entry.bonecolor.r});
