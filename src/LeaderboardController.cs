@@ -212,7 +212,7 @@ public class LeaderboardController : MonoBehaviour
 
 		foreach(JSONObject r in above.list)
 		{
-			var recTime = Helpers.Round(float.Parse(r.GetField("time").str), 2);
+			var recTime = Helpers.Round(float.Parse(r.GetField("time").str, System.Globalization.CultureInfo.InvariantCulture), 2);
 			var id = System.Convert.ToInt32(r.GetField("id").str);
 
 			var record = new Record(id, recTime, aboveCount);
@@ -226,7 +226,7 @@ public class LeaderboardController : MonoBehaviour
 
 		foreach(JSONObject r in below.list)
 		{
-			var recTime = Helpers.Round(float.Parse(r.GetField("time").str), 2);
+			var recTime = Helpers.Round(float.Parse(r.GetField("time").str, System.Globalization.CultureInfo.InvariantCulture), 2);
 			var id = System.Convert.ToInt32(r.GetField("id").str);
 
 			if(recTime != PlayerRecord && recTime != last)

@@ -15,6 +15,7 @@ public class LeaderboardTests : Harness
 	[Fact]
 	public void J1_GlobalTabRanksTheServersRecordsAndPicksTheFourAbove()
 	{
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		Board(true);
 		Until(() => Rows().SequenceEqual(SAMPLE_ROWS));
 
