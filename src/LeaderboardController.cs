@@ -97,6 +97,7 @@ public class LeaderboardController : MonoBehaviour
 	{
 		_isOffline = false;
 		playersRacing.Clear();
+		GhostService.ClearRacers();
 		NotchController.UpdateNotches(playersRacing);
 		// The rank is fetched first. OnRankFetched then asks for the records, because SortRecords
 		// numbers rows from PlayerRank.
@@ -125,6 +126,7 @@ public class LeaderboardController : MonoBehaviour
 
 		_isOffline = true;
 		playersRacing.Clear();
+		GhostService.ClearRacers();
 		emptyRecords.Clear();
 
 		// Null records selects the medal-marker branch.

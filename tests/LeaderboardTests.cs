@@ -57,6 +57,10 @@ public class LeaderboardTests : Harness
 		Assert.Equal(new[] {2, 4, 5}, GhostService.racers);
 		Assert.Equal("leaderboard_plaque_them", Sprite("Leaderboard Item 6/Button"));
 		Assert.Equal(4, RidersShown("Notches"));
+
+		Tap("Tabs/Offline");
+		Until(() => Rows().SequenceEqual(MARKER_ROWS));
+		Assert.Empty(GhostService.racers);
 	}
 
 	[Fact]
