@@ -54,6 +54,7 @@ public class RankSwitchController : MonoBehaviour
 
 	private void OnFriendsSwitched()
 	{
+		_isOffline = false;
 		ON_FRIENDS_RANK_SWITCH.Dispatch();
 		OfflineRankButton.SwitchOff();
 		GlobalRankButton.SwitchOff();

@@ -39,6 +39,9 @@ public class LeaderboardTests : Harness
 		Assert.Equal("medal_Gold", Sprite("Leaderboard Item 0/Medal"));
 		Assert.Equal(4, RidersShown("Notches"));
 		Assert.Empty(GhostService.racers);
+
+		Tap("Tabs/Friends");
+		Assert.False(GameObject.Find("Tabs").GetComponent<RankSwitchController>().IsOffline);
 	}
 
 	[Fact]
