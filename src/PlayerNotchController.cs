@@ -28,7 +28,7 @@ public class PlayerNotchController : MonoBehaviour
 
 		for(int i = 0; i < opponents.Count; i ++)
 		{
-			if(i < notches.Count)
+			if(i + 1 < notches.Count)
 			{
 				notches[i+1].Enable(opponents[i]);
 			}

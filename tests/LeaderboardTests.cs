@@ -25,6 +25,8 @@ public class LeaderboardTests : Harness
 		Assert.Equal("leaderboard_plaque_them", Sprite("Leaderboard Item 5/Button"));
 		Assert.Equal(new[] {1, 2, 4, 5}, GhostService.racers);
 		Until(() => RidersShown("Notches") == 5);
+		GameObject.Find("Notches").GetComponent<PlayerNotchController>().UpdateNotches(new List<int> {1, 2, 4, 5, 6});
+		Assert.Equal(5, RidersShown("Notches"));
 	}
 
 	[Fact]
