@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One pooled leaderboard row. Init can run many times on the same instance, so it resets the tint,
-/// question mark and state each time.
+/// question mark, name, flag and state each time.
 /// </summary>
 public class LeaderboardItemView : MonoBehaviour 
 {
@@ -39,10 +39,11 @@ public class LeaderboardItemView : MonoBehaviour
 
 	public void Init(Record record)
 	{
-		// Shows a black silhouette with a question mark until OnPlayerDataFetched gets this row's
-		// player.
+		// Shows a black silhouette with a question mark, and no name or flag, until
+		// OnPlayerDataFetched gets this row's player.
 		SpineSkin.RecolorSlots(Color.black);
 		QuestionMark.GetComponent<Renderer>().enabled = true;
+		NameField.text = string.Empty;
 
 		_record = record;
 
@@ -66,7 +67,7 @@ public class LeaderboardItemView : MonoBehaviour
 		// toggled or clicked.
 		if(record.id != -1 && record.id != -2 && record.id != -3)
 		{
-			FlagSprite.transform.parent.gameObject.SetActive(true);
+			FlagSprite.transform.parent.gameObject.SetActive(false);
 			medal.gameObject.SetActive(false);
 			PlayerService.ON_PLAYER_FETCHED.Add(gameObject, "OnPlayerDataFetched");
 			PlayerService.GetPlayer(record.id);
@@ -107,6 +108,7 @@ public class LeaderboardItemView : MonoBehaviour
 		SpineSkin.RecolorSlots(Color.white);
 		SpineSkin.ApplySkin(player.skin, player.haircolor, player.skincolor, player.furcolor, player.bonecolor, SpineSkinController.SkinType.Head);
 		FlagSprite.SetSprite(player.nationality.ToString());
+		FlagSprite.transform.parent.gameObject.SetActive(true);
 
 		if(_record.fbid == null)
 		{
