@@ -368,7 +368,6 @@ public class LeaderboardController : MonoBehaviour
 			// The stored rank is overwritten only when one exists and the online view is showing.
 			if(regSetRank != -1 && !RankController.IsOffline)
 			{
-				int newBest = regSetRank - PlayerRank;
 				ProgressModel.SetRank(ProgressModel.CurrentMountain, PlayerRank);
 			}
 

@@ -190,7 +190,7 @@ public class PlayerService
 			int id = int.Parse (hs_post.text);
 			data.SetField ("id", id);
 			AddLocalPlayer (data, true, PlayerModel.id);
-			PlayerObj p = AddToCache (id, data);
+			AddToCache (id, data);
 			ON_PLAYER_ID_ASSIGNED.Dispatch (id);
 		}
 		
@@ -376,7 +376,7 @@ public class PlayerService
 		} else if(hs_post.bytes != null) {
 			JSONObject data = new JSONObject (Helpers.DecompressString (hs_post.bytes), false);
 			
-			PlayerObj p = AddToCache (id, data);
+			AddToCache (id, data);
 			OnPlayerFetched(id);
 		} else {
 			Debug.Log ("Player Does not exist!" + id);
@@ -407,7 +407,7 @@ public class PlayerService
 					int id = int.Parse(obj.GetField ("id").str);
 					string s = Helpers.DecompressString (obj.GetField ("data").str);
 					JSONObject data = new JSONObject (s, false);
-					PlayerObj p = AddToCache (id, data);
+					AddToCache (id, data);
 				}
 			}
 			

@@ -68,7 +68,6 @@ public class ProductService : MonoBehaviour {
 			// stored list. A good list is saved once the model is rebuilt from it.
 			if (hs_post.text != "0" && test.type != JSONObject.Type.NULL) { //JSON Decode failed
 				Debug.Log ("Getting Products from Server");
-				JSONObject products = new JSONObject (hs_post.text, false);
 				MarketConstants.ClearProducts();
 				try {
 					AddToModel (hs_post.text);
