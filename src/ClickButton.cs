@@ -116,11 +116,11 @@ public class ClickButton : MonoBehaviour {
 		}
 	}
 
-	private float _isScrolling;
+	private float _scrollTimeLeft;
 	void OnScrolling()
 	{
 		// Seconds remaining. Update counts it down.
-		_isScrolling = 0.2f;
+		_scrollTimeLeft = 0.2f;
 	}
 	/// <summary>
 	/// Removing before adding keeps a re-enabled button from registering twice.
@@ -249,8 +249,8 @@ public class ClickButton : MonoBehaviour {
 				}
 		}
 		
-		if (_isScrolling > 0) {
-			_isScrolling -= Time.deltaTime;
+		if (_scrollTimeLeft > 0) {
+			_scrollTimeLeft -= Time.deltaTime;
 		}
 	}
 }

@@ -210,20 +210,20 @@ public class LeaderboardController : MonoBehaviour
 	private List<Record> SortRecords(JSONObject records, float PlayerRecord)
 	{
 		var above = records["above"];
-		var aboveCount = PlayerRank - above.Count;
+		var rank = PlayerRank - above.Count;
 
 		foreach(JSONObject r in above.list)
 		{
 			var recTime = Helpers.Round(float.Parse(r.GetField("time").str, System.Globalization.CultureInfo.InvariantCulture), 2);
 			var id = System.Convert.ToInt32(r.GetField("id").str);
 
-			var record = new Record(id, recTime, aboveCount);
+			var record = new Record(id, recTime, rank);
 			_records.Add(record);
-			aboveCount++;
+			rank++;
 		}
 
 		var below = records["below"];
-		aboveCount = PlayerRank;
+		rank = PlayerRank;
 		var last = -1f;
 
 		foreach(JSONObject r in below.list)
@@ -233,10 +233,10 @@ public class LeaderboardController : MonoBehaviour
 
 			if(recTime != PlayerRecord && recTime != last)
 			{
-				aboveCount++;
+				rank++;
 			}
 
-			var record = new Record(id, recTime, aboveCount);
+			var record = new Record(id, recTime, rank);
 			_records.Add(record);
 			last = recTime;
 		}
@@ -326,8 +326,8 @@ public class LeaderboardController : MonoBehaviour
 
 			var pos = Amount * (PlayerPosition-2);
 
-			float w1 = Helpers.Remap(pos, 0, ScrollArea.ContentLength, -ScrollArea.VisibleAreaLength/2, ScrollArea.ContentLength + ScrollArea.VisibleAreaLength/2);
-			float percent = w1/ScrollArea.ContentLength;
+			float scrollPos = Helpers.Remap(pos, 0, ScrollArea.ContentLength, -ScrollArea.VisibleAreaLength/2, ScrollArea.ContentLength + ScrollArea.VisibleAreaLength/2);
+			float percent = scrollPos/ScrollArea.ContentLength;
 
 			ScrollArea.Value = percent/2.0f;
 		}
@@ -363,10 +363,10 @@ public class LeaderboardController : MonoBehaviour
 			// PlayerPosition is 1-based.
 			PlayerYPos = items.Count * (ItemHeight + 20);
 			PlayerPosition = items.Count + 1;
-			var regSetRank = ProgressModel.GetRank(ProgressModel.CurrentMountain);
+			var storedRank = ProgressModel.GetRank(ProgressModel.CurrentMountain);
 
 			// The stored rank is overwritten only when one exists and the online view is showing.
-			if(regSetRank != -1 && !RankController.IsOffline)
+			if(storedRank != -1 && !RankController.IsOffline)
 			{
 				ProgressModel.SetRank(ProgressModel.CurrentMountain, PlayerRank);
 			}
